@@ -132,8 +132,9 @@ public class MaskItem : MonoBehaviour
     {
         if (CurrentFace != null)
         {
-            // The old face is cleared first, without restoring its base visual.
-            CurrentFace.ClearMask(restoreBaseVisual: false);
+            // The old face is cleared first, without sending this mask home from there; that is
+            // done below.
+            CurrentFace.ClearMask(returnToHome: false);
         }
 
         CurrentFace = null;
