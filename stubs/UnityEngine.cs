@@ -51,7 +51,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
     }
 
     public class GameObject : Object
@@ -99,7 +98,7 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsUnder(GameObject root) => this == root || (transform.parent != null && transform.parent.gameObject.IsUnder(root));
+        internal bool IsUnder(GameObject root) => ReferenceEquals(this, root) || (transform.parent != null && transform.parent.gameObject.IsUnder(root));
         internal bool IsPersistent => persistent || (transform.parent != null && transform.parent.gameObject.IsPersistent);
         internal List<MonoBehaviour> Behaviours() => components.OfType<MonoBehaviour>().ToList();
     }
