@@ -120,9 +120,8 @@ public class EventPresenter : MonoBehaviour
         portraitImage.enabled = portraitImage.sprite != null;
         StartPortraitFade(portraitImage.color.a, 0f, duration, onComplete);
 
-        // titleText and descriptionText are read here without a null check.
-        FadeText(titleText, titleColor, titleText.color.a, 0f, textFadeDuration, ref titleRoutine);
-        FadeText(descriptionText, descriptionColor, descriptionText.color.a, 0f, textFadeDuration, ref descriptionRoutine);
+        FadeText(titleText, titleColor, titleText != null ? titleText.color.a : 0f, 0f, textFadeDuration, ref titleRoutine);
+        FadeText(descriptionText, descriptionColor, descriptionText != null ? descriptionText.color.a : 0f, 0f, textFadeDuration, ref descriptionRoutine);
     }
 
     /// <summary>
@@ -141,8 +140,8 @@ public class EventPresenter : MonoBehaviour
         StartPortraitFade(0f, portraitImage.sprite != null ? 1f : 0f, duration);
 
         // Text fades in from its current alpha, which Show has just set to 0.
-        FadeText(titleText, titleColor, titleText.color.a, 1f, textFadeDuration, ref titleRoutine);
-        FadeText(descriptionText, descriptionColor, descriptionText.color.a, 1f, textFadeDuration, ref descriptionRoutine);
+        FadeText(titleText, titleColor, titleText != null ? titleText.color.a : 0f, 1f, textFadeDuration, ref titleRoutine);
+        FadeText(descriptionText, descriptionColor, descriptionText != null ? descriptionText.color.a : 0f, 1f, textFadeDuration, ref descriptionRoutine);
     }
 
     /// <summary>

@@ -90,6 +90,17 @@ public class SceneTests
     }
 
     [Fact]
+    public void ARoundRunsWithTheTextFieldsLeftUnassigned()
+    {
+        Open("Game");
+        GameObject.Find("EventPresenter").GetComponent<EventPresenter>().Set("titleText", null).Set("descriptionText", null);
+
+        Play("drag Smile 0 0", "key Space");
+        Assert.Equal((4f, 1f), (State.Stress, State.Social));
+        Assert.DoesNotContain("Exception", Play("key Space"));
+    }
+
+    [Fact]
     public void EachRuleReachesItsEnding()
     {
         foreach (var (mask, rounds, ending) in new[] { ("Smile", 3, "Burnt Out"), ("Frown", 3, "Lost in the Crowd"), ("Blank", 4, "Still Standing") })
