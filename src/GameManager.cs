@@ -307,7 +307,7 @@ public class GameManager : MonoBehaviour
                 var presenter = CurrentEventPresenter;
                 // The fade is started before ApplyMask so it runs alongside the outcome rather
                 // than after it.
-                presenter?.FadePortraitOut(presenter?.PortraitFadeDuration ?? 0.45f);
+                presenter?.FadePortraitOut(presenter.PortraitFadeDuration);
 
                 maskManager?.ApplyMask(pendingMask, eventManager != null ? eventManager.CurrentEvent : null);
                 pendingMask = null;
