@@ -26,8 +26,8 @@ public class EndingExitPrompt : MonoBehaviour
     {
         if (!ready)
         {
-            // Unscaled by nothing else: with the default 5 s delay the prompt appears after five
-            // seconds of frame time.
+            // Counts scaled frame time: with the default 5 s delay the prompt appears after five
+            // seconds of game time.
             timer += Time.deltaTime;
             if (timer >= delaySeconds)
             {
